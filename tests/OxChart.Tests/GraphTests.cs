@@ -1,0 +1,146 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+using DNetHost;
+using OxChart;
+using Xunit;
+
+namespace OxChart.Tests
+{
+	// Le graphique tel qu'un conteneur l'utilise : création, puis ses méthodes publiques
+	public class GraphTests
+	{
+		private static Chart ChartOf(Graph graph)
+		{
+			return (Chart)graph.Controls[0];
+		}
+
+		[Fact]
+		public void NewGraphHoldsOneDockedColumnSeries()
+		{
+			Chart chart = ChartOf(new Graph());
+			Assert.Equal(DockStyle.Fill, chart.Dock);
+			Series serie = Assert.Single(chart.Series);
+			Assert.Equal("Serie1", serie.Name);
+			Assert.Equal(SeriesChartType.Column, serie.ChartType);
+			Assert.Equal("ChartArea1", serie.ChartArea);
+			Assert.Equal("Legend1", serie.Legend);
+			Assert.Equal("ChartArea1", Assert.Single(chart.ChartAreas).Name);
+			Assert.Equal("Legend1", Assert.Single(chart.Legends).Name);
+		}
+
+		[Fact]
+		public void SetTitleSetsThenReplacesTheTitle()
+		{
+			Graph graph = new Graph();
+			graph.SetTitle("Ventes");
+			Assert.Equal("Ventes", ChartOf(graph).Titles[0].Text);
+			graph.SetTitle("Achats");
+			Assert.Equal("Achats", Assert.Single(ChartOf(graph).Titles).Text);
+		}
+
+		[Fact]
+		public void SeriesAndValues()
+		{
+			Graph graph = new Graph();
+			Chart chart = ChartOf(graph);
+			graph.AddSerie("Recettes", null);
+			graph.AddSerie("", "");
+			graph.AddSerie("Dépenses", "Green");
+			Assert.Equal(new[] { "Serie1", "Recettes", "Serie3", "Dépenses" }, chart.Series.Select(s => s.Name));
+			Assert.Equal(Color.Green, chart.Series[3].Color);
+
+			graph.AddValue(1, "Lundi", 12.5);
+			graph.AddValue(4, "Mardi", 3);
+			graph.AddValue(-1, "Mardi", 3);
+			DataPoint point = Assert.Single(chart.Series[1].Points);
+			Assert.Equal("Lundi", point.AxisLabel);
+			Assert.Equal(12.5, point.YValues[0]);
+			Assert.Empty(chart.Series[0].Points);
+
+			graph.RenameSerie(1, "Ventes");
+			Assert.Equal("Ventes", chart.Series[1].Name);
+			graph.DeleteSerie(0);
+			Assert.Equal("Ventes", chart.Series[0].Name);
+			Assert.Equal(3, chart.Series.Count);
+
+			graph.AddValue(1, "Lundi", 1);
+			graph.ClearValues(0);
+			Assert.Empty(chart.Series[0].Points);
+			Assert.Single(chart.Series[1].Points);
+			graph.AddValue(0, "Lundi", 1);
+			graph.ClearValues(-1);
+			Assert.All(chart.Series, s => Assert.Empty(s.Points));
+		}
+
+		[Fact]
+		public void ColoursByNameAndByHexadecimal()
+		{
+			Graph graph = new Graph();
+			Chart chart = ChartOf(graph);
+			graph.SetSerieColor(0, "#1A2B3C");
+			Assert.Equal(Color.FromArgb(0x1A, 0x2B, 0x3C), chart.Series[0].Color);
+			graph.SetSerieColor(0, "Orange");
+			Assert.Equal(Color.Orange, chart.Series[0].Color);
+
+			graph.AddValue(0, "a", 1);
+			graph.AddValue(0, "b", 2);
+			graph.SetPointColor(0, 1, "#FF0080");
+			graph.SetPointColor(0, 0, "Blue");
+			Assert.Equal(Color.FromArgb(0xFF, 0, 0x80), chart.Series[0].Points[1].BorderColor);
+			Assert.Equal(Color.Blue, chart.Series[0].Points[0].BorderColor);
+		}
+
+		[Fact]
+		public void SetSerieTypeByNameAndByNumber()
+		{
+			Graph graph = new Graph();
+			Chart chart = ChartOf(graph);
+			graph.AddSerie("B", null);
+			graph.SetSerieType(1, "StackedArea", 1);
+			Assert.Equal(SeriesChartType.StackedArea, chart.Series[1].ChartType);
+			Assert.Equal(SeriesChartType.Column, chart.Series[0].ChartType);
+			Assert.True(chart.ChartAreas[0].Area3DStyle.Enable3D);
+
+			graph.SetSerieType(1, "17", 0);
+			Assert.Equal(SeriesChartType.Pie, chart.Series[1].ChartType);
+			Assert.False(chart.ChartAreas[0].Area3DStyle.Enable3D);
+			graph.SetSerieType(1, "33", 0);
+			Assert.Equal(SeriesChartType.Column, chart.Series[1].ChartType);
+			graph.SetSerieType(1, "line", 0);
+			graph.SetSerieType(1, "camembert", 0);
+			Assert.Equal(SeriesChartType.Column, chart.Series[1].ChartType);
+
+			graph.SetSerieType(-1, "Radar", 0);
+			Assert.All(chart.Series, s => Assert.Equal(SeriesChartType.Radar, s.ChartType));
+		}
+
+		[Theory]
+		[InlineData(0, "Composition air sec", new[] { "Serie1" }, new[] { 5 })]
+		[InlineData(1, "Températures annuelles à Nice", new[] { "Températures min." }, new[] { 12 })]
+		[InlineData(2, "Températures annuelles à Nice", new[] { "Températures min.", "Températures max." }, new[] { 12, 12 })]
+		public void LoadSampleData(int sample, string title, string[] names, int[] counts)
+		{
+			Graph graph = new Graph();
+			Chart chart = ChartOf(graph);
+			graph.LoadSampleData(sample);
+			Assert.Equal(title, chart.Titles[0].Text);
+			Assert.Equal(names, chart.Series.Select(s => s.Name));
+			Assert.Equal(counts, chart.Series.Select(s => s.Points.Count));
+			Assert.Equal(sample == 0, chart.Series[0].ChartType == SeriesChartType.Pie);
+		}
+
+		[Fact]
+		public void ObjectSafetyAnswersSafeForScripting()
+		{
+			IObjectSafety safety = new Graph();
+			Guid iid = Guid.Empty;
+			int supported, enabled;
+			Assert.Equal(0, safety.GetInterfaceSafetyOptions(ref iid, out supported, out enabled));
+			Assert.Equal(3, supported);
+			Assert.Equal(3, enabled);
+		}
+	}
+}
