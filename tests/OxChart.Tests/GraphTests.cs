@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
@@ -15,6 +17,30 @@ namespace OxChart.Tests
 		private static Chart ChartOf(Graph graph)
 		{
 			return (Chart)graph.Controls[0];
+		}
+
+		// milieu de la première colonne de cette série trouvée ligne par ligne depuis le haut
+		private static Point ColumnOf(Chart chart, int serie)
+		{
+			for (int y = 0; y < chart.Height; y += 2)
+				for (int x = 0; x < chart.Width; x += 2)
+					if (chart.HitTest(x, y).Series == chart.Series[serie])
+					{
+						int bottom = y;
+						while (chart.HitTest(x, bottom + 1).Series == chart.Series[serie])
+							bottom++;
+						return new Point(x, (y + bottom) / 2);
+					}
+			throw new InvalidOperationException("aucune colonne");
+		}
+
+		// graphique dont le test déclenche lui-même les clics
+		private class ClickedGraph : Graph
+		{
+			public void Click(MouseButtons button, Point at)
+			{
+				chart_MouseUp(this, new MouseEventArgs(button, 1, at.X, at.Y, 0));
+			}
 		}
 
 		[Fact]
@@ -130,6 +156,45 @@ namespace OxChart.Tests
 			Assert.Equal(names, chart.Series.Select(s => s.Name));
 			Assert.Equal(counts, chart.Series.Select(s => s.Points.Count));
 			Assert.Equal(sample == 0, chart.Series[0].ChartType == SeriesChartType.Pie);
+		}
+
+		[Fact]
+		public void SaveImageDrawsTheColumnsInTheChosenFormat()
+		{
+			Graph graph = new Graph();
+			Chart chart = ChartOf(graph);
+			graph.AddSerie("Pertes", "#204060");
+			graph.SetSerieColor(0, "Gold");
+			graph.AddValue(0, "a", 3);
+			graph.AddValue(1, "a", -2);
+			string png = Path.GetTempFileName(), bmp = Path.GetTempFileName();
+			graph.SaveImage(png, "png");
+			graph.SaveImage(bmp, "inconnu");
+			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(png).Take(4));
+			Assert.Equal(new byte[] { (byte)'B', (byte)'M' }, File.ReadAllBytes(bmp).Take(2));
+			using (Bitmap image = new Bitmap(png))
+			{
+				Point gold = ColumnOf(chart, 0), loss = ColumnOf(chart, 1);
+				Assert.Equal(Color.Gold.ToArgb(), image.GetPixel(gold.X, gold.Y).ToArgb());
+				Assert.Equal(Color.FromArgb(0x20, 0x40, 0x60).ToArgb(), image.GetPixel(loss.X, loss.Y).ToArgb());
+			}
+		}
+
+		[Fact]
+		public void ClicksRaiseButtonUpEvents()
+		{
+			ClickedGraph graph = new ClickedGraph();
+			graph.AddValue(0, "Lundi", 4);
+			graph.AddValue(0, "Mardi", 7);
+			List<string> raised = new List<string>();
+			graph.LButtonUp += (col, lbl, val, serie) => raised.Add(string.Join("|", "L", col, lbl, val, serie));
+			graph.RButtonUp += (col, lbl, val, serie) => raised.Add(string.Join("|", "R", col, lbl, val, serie));
+			// la plus haute colonne, celle de mardi, est la première trouvée
+			Point mardi = ColumnOf(ChartOf(graph), 0);
+			graph.Click(MouseButtons.Left, mardi);
+			graph.Click(MouseButtons.Right, mardi);
+			graph.Click(MouseButtons.Left, Point.Empty);
+			Assert.Equal(new[] { "L|1|Mardi|7|Serie1", "R|1|Mardi|7|Serie1", "L|-1|||" }, raised);
 		}
 
 		[Fact]
