@@ -198,6 +198,26 @@ namespace OxChart.Tests
 		}
 
 		[Fact]
+		public void SetPropertiesAppliesTheTemplate()
+		{
+			Graph graph = new Graph();
+			Chart chart = ChartOf(graph);
+			graph.SetTitle("Ancien");
+			Color back = chart.BackColor;
+			graph.SetProperties("<Properties><style BackColor='Red'/></Properties>");
+			Assert.Equal(back, chart.BackColor);
+
+			graph.SetProperties("<Properties><template><Chart BackColor='#102030'><Titles><Title Text='Nouveau'/></Titles>"
+				+ "<Series><Series Name='Autre' ChartType='Bar' Color='Red'/><Series Color='Blue'/></Series></Chart></template></Properties>");
+			Assert.Equal(Color.FromArgb(0x10, 0x20, 0x30).ToArgb(), chart.BackColor.ToArgb());
+			Assert.Equal("Nouveau", chart.Titles[0].Text);
+			Assert.Equal(SeriesChartType.Bar, chart.Series[0].ChartType);
+			Assert.Equal(Color.Red.ToArgb(), chart.Series[0].Color.ToArgb());
+			Assert.Equal("Serie1", chart.Series[0].Name);
+			Assert.Equal(Color.Blue, chart.Series[1].Color);
+		}
+
+		[Fact]
 		public void ObjectSafetyAnswersSafeForScripting()
 		{
 			IObjectSafety safety = new Graph();
