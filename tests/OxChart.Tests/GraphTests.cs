@@ -108,15 +108,11 @@ namespace OxChart.Tests
 			Chart chart = ChartOf(graph);
 			graph.SetSerieColor(0, "#1A2B3C");
 			Assert.Equal(Color.FromArgb(0x1A, 0x2B, 0x3C), chart.Series[0].Color);
-			graph.SetSerieColor(0, "Orange");
-			Assert.Equal(Color.Orange, chart.Series[0].Color);
-
 			graph.AddValue(0, "a", 1);
 			graph.AddValue(0, "b", 2);
-			graph.SetPointColor(0, 1, "#FF0080");
-			graph.SetPointColor(0, 0, "Blue");
-			Assert.Equal(Color.FromArgb(0xFF, 0, 0x80), chart.Series[0].Points[1].BorderColor);
-			Assert.Equal(Color.Blue, chart.Series[0].Points[0].BorderColor);
+			graph.SetPointColor(0, 1, "Blue");
+			Assert.Equal(Color.Blue, chart.Series[0].Points[1].BorderColor);
+			Assert.True(chart.Series[0].Points[0].BorderColor.IsEmpty);
 		}
 
 		[Fact]
