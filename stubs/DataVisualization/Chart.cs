@@ -66,7 +66,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 		public HitTestResult HitTest(int x, int y)
 		{
 			HitTestResult result = new HitTestResult();
-			EachColumn(delegate(Rectangle column, Rectangle group, Series serie, int index)
+			EachColumn(PlotArea(), delegate(Rectangle column, Rectangle group, Series serie, int index)
 			{
 				if (column.Contains(x, y))
 				{
@@ -106,11 +106,10 @@ namespace System.Windows.Forms.DataVisualization.Charting
 			return Rectangle.FromLTRB(line, (titles.Count > 0 ? 3 : 1) * line, Width - LegendWidth(), Height - 2 * line);
 		}
 
-		// dispose les colonnes, groupées par indice de point, de zéro à la plus grande valeur :
+		// dispose les colonnes dans la zone plot, groupées par indice de point, de zéro à la plus grande valeur :
 		// action reçoit la colonne, son groupe, sa série et l'indice du point ; rend la hauteur du zéro
-		private int EachColumn(Action<Rectangle, Rectangle, Series, int> action)
+		private int EachColumn(Rectangle plot, Action<Rectangle, Rectangle, Series, int> action)
 		{
-			Rectangle plot = PlotArea();
 			int groups = 0;
 			double max = 0, min = 0;
 			foreach (Series serie in series)
@@ -164,7 +163,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 				}
 
 				int labelled = -1;
-				int zero = EachColumn(delegate(Rectangle column, Rectangle group, Series serie, int index)
+				int zero = EachColumn(plot, delegate(Rectangle column, Rectangle group, Series serie, int index)
 				{
 					using (Brush brush = new SolidBrush(SerieColor(serie)))
 						graphics.FillRectangle(brush, column);
