@@ -37,7 +37,7 @@ namespace OxChart.Tests
 		// graphique dont le test déclenche lui-même les clics
 		private class ClickedGraph : Graph
 		{
-			public void Click(MouseButtons button, Point at)
+			public void MouseUpAt(MouseButtons button, Point at)
 			{
 				chart_MouseUp(this, new MouseEventArgs(button, 1, at.X, at.Y, 0));
 			}
@@ -187,9 +187,9 @@ namespace OxChart.Tests
 			graph.RButtonUp += (col, lbl, val, serie) => raised.Add(string.Join("|", "R", col, lbl, val, serie));
 			// la plus haute colonne, celle de mardi, est la première trouvée
 			Point mardi = ColumnOf(ChartOf(graph), 0);
-			graph.Click(MouseButtons.Left, mardi);
-			graph.Click(MouseButtons.Right, mardi);
-			graph.Click(MouseButtons.Left, Point.Empty);
+			graph.MouseUpAt(MouseButtons.Left, mardi);
+			graph.MouseUpAt(MouseButtons.Right, mardi);
+			graph.MouseUpAt(MouseButtons.Left, Point.Empty);
 			Assert.Equal(new[] { "L|1|Mardi|7|Serie1", "R|1|Mardi|7|Serie1", "L|-1|||" }, raised);
 		}
 
