@@ -48,10 +48,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
 				PropertyInfo property = target.GetType().GetProperty(child.Name);
 				if (property == null)
 					continue;
-				IList items = property.GetValue(target, null) as IList;
+				object value = property.GetValue(target, null);
+				IList items = value as IList;
 				if (items == null)
 				{
-					Apply(child, property.GetValue(target, null));
+					Apply(child, value);
 					continue;
 				}
 				int index = 0;
