@@ -158,7 +158,7 @@ namespace OxChart
 			if (point<0 || point>=chart1.Series[serie].Points.Count)
 				return;
 			Color col = FindColor(color);
-			chart1.Series[serie].Points[point].BorderColor = col;
+			chart1.Series[serie].Points[point].Color = col;
 		}
 		
 		public void SetSerieType(int serie, string type, int _3d)
@@ -168,7 +168,7 @@ namespace OxChart
 			int val = -1;
 			if (int.TryParse(type, out val))
 			{
-				if(val >= 0 && val <= 32)
+				if(val >= 0 && val <= 34)
 					finalType = (SeriesChartType)val;
 				else
 					finalType = SeriesChartType.Column;
@@ -273,13 +273,13 @@ namespace OxChart
 					theFormat = ChartImageFormat.Bmp;
 					break;
 			}
-			try
-			{
-				chart1.SaveImage(fileName, theFormat);
-			}
-			catch(Exception)
-			{
-			}
+			// appelé par le script d'une page, le contrôle n'écrit que dans son dossier des images
+			string folder = Path.GetFullPath(Path.Combine(Path.GetTempPath(), "OxChart")) + Path.DirectorySeparatorChar;
+			string fullName = Path.GetFullPath(Path.Combine(folder, fileName));
+			if (!fullName.StartsWith(folder, StringComparison.Ordinal))
+				throw new UnauthorizedAccessException(fileName);
+			Directory.CreateDirectory(folder);
+			chart1.SaveImage(fullName, theFormat);
 		}
 
 		// Sauvegarde ou applique les propriétés (création d'un styles)

@@ -165,12 +165,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
 				int labelled = -1;
 				int zero = EachColumn(plot, delegate(Rectangle column, Rectangle group, Series serie, int index)
 				{
-					using (Brush brush = new SolidBrush(SerieColor(serie)))
-						graphics.FillRectangle(brush, column);
 					DataPoint point = serie.Points[index];
-					if (!point.BorderColor.IsEmpty)
-						using (Pen pen = new Pen(point.BorderColor, 2))
-							graphics.DrawRectangle(pen, column);
+					using (Brush brush = new SolidBrush(point.Color.IsEmpty ? SerieColor(serie) : point.Color))
+						graphics.FillRectangle(brush, column);
 					if (index != labelled)
 						graphics.DrawString(point.AxisLabel, Font, text, new RectangleF(group.Left, group.Bottom + line / 4, group.Width, 3 * line / 2), centered);
 					labelled = index;

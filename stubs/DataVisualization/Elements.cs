@@ -73,7 +73,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 		public string AxisLabel { get; set; }
 		public string LegendText { get; set; }
 		public double[] YValues { get { return yValues; } }
-		public Color BorderColor { get; set; }
+		public Color Color { get; set; }
 	}
 
 	public class Series

@@ -111,8 +111,8 @@ namespace OxChart.Tests
 			graph.AddValue(0, "a", 1);
 			graph.AddValue(0, "b", 2);
 			graph.SetPointColor(0, 1, "Blue");
-			Assert.Equal(Color.Blue, chart.Series[0].Points[1].BorderColor);
-			Assert.True(chart.Series[0].Points[0].BorderColor.IsEmpty);
+			Assert.Equal(Color.Blue, chart.Series[0].Points[1].Color);
+			Assert.True(chart.Series[0].Points[0].Color.IsEmpty);
 		}
 
 		[Fact]
@@ -129,7 +129,7 @@ namespace OxChart.Tests
 			graph.SetSerieType(1, "17", 0);
 			Assert.Equal(SeriesChartType.Pie, chart.Series[1].ChartType);
 			Assert.False(chart.ChartAreas[0].Area3DStyle.Enable3D);
-			graph.SetSerieType(1, "33", 0);
+			graph.SetSerieType(1, "35", 0);
 			Assert.Equal(SeriesChartType.Column, chart.Series[1].ChartType);
 			graph.SetSerieType(1, "line", 0);
 			graph.SetSerieType(1, "camembert", 0);
@@ -163,8 +163,13 @@ namespace OxChart.Tests
 			graph.SetSerieColor(0, "Gold");
 			graph.AddValue(0, "a", 3);
 			graph.AddValue(1, "a", -2);
-			string png = Path.GetTempFileName(), bmp = Path.GetTempFileName();
-			graph.SaveImage(png, "png");
+			// le contrôle écrit dans son dossier des images, et nulle part ailleurs
+			string folder = Path.Combine(Path.GetTempPath(), "OxChart"), outside = Path.Combine(Path.GetTempPath(), "dehors.png");
+			string png = Path.Combine(folder, "graphique.png"), bmp = Path.Combine(folder, "graphique.bmp");
+			File.Delete(outside);
+			Assert.Throws<UnauthorizedAccessException>(() => graph.SaveImage(outside, "png"));
+			Assert.False(File.Exists(outside));
+			graph.SaveImage("graphique.png", "png");
 			graph.SaveImage(bmp, "inconnu");
 			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(png).Take(4));
 			Assert.Equal(new byte[] { (byte)'B', (byte)'M' }, File.ReadAllBytes(bmp).Take(2));
