@@ -25,10 +25,10 @@ namespace OxChart
 	// Définition des évènements utilisateur
 	[Serializable]
 	[ComVisible(false)]//un délégué ne doit pas être visible par COM
-	public delegate void GraphEventLButtonUp(int a, string txt, string lbl, string serie);
+	public delegate void GraphEventLButtonUp(int col, string lbl, string val, string serie);
 	[Serializable]
 	[ComVisible(false)]//un délégué ne doit pas être visible par COM
-	public delegate void GraphEventRButtonUp(int a, string txt, string lbl, string serie);
+	public delegate void GraphEventRButtonUp(int col, string lbl, string val, string serie);
 	
 	// Classe exposée au COM
 	[ProgId("OxChart.Graph"),Guid("80EC8F30-CCFF-4483-B242-AB1FB6F5D234")]
