@@ -168,7 +168,7 @@ namespace OxChart
 			int val = -1;
 			if (int.TryParse(type, out val))
 			{
-				if(val >= 0 && val <= 34)
+				if(val >= 0 && val <= (int)SeriesChartType.Pyramid)
 					finalType = (SeriesChartType)val;
 				else
 					finalType = SeriesChartType.Column;
@@ -224,9 +224,7 @@ namespace OxChart
 			else
 				chart1.Series[serie].ChartType = finalType;
 			
-			ChartArea3DStyle theStyle = chart1.ChartAreas[0].Area3DStyle;
-			
-			theStyle.Enable3D = (_3d != 0);
+			chart1.ChartAreas[0].Area3DStyle.Enable3D = (_3d != 0);
 		}
 		
 		public void ClearValues(int serie)
